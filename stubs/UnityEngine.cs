@@ -208,7 +208,7 @@ namespace UnityEngine {
 	public static class Time { public static float deltaTime, time; }
 
 	// Set by the host.
-	public static class Screen { public static int width = 640, height = 1092; }
+	public static class Screen { public static int width, height; }
 
 	public static class Input { public static Vector3 mousePosition; }
 
