@@ -144,6 +144,7 @@ public class GameController : MonoBehaviour {
 		ToppingList.DOAnchorPosX(-300,1,true);
 		
 		ConeShowRect.DOAnchorPos(new Vector2(0,0),1);
+		ConeShowRect.DOScale(new Vector3(1,1,1),1);
 	}
 
 	public void ConeClick()
@@ -169,6 +170,7 @@ public class GameController : MonoBehaviour {
 		ToppingList.DOAnchorPosX(-300,1,true);
 
 		ConeShowRect.DOAnchorPos(new Vector2(0,0),1);
+		ConeShowRect.DOScale(new Vector3(1,1,1),1);
 	}
 
 	public void ScoopClick()

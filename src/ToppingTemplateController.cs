@@ -22,7 +22,7 @@ public class ToppingTemplateController : MonoBehaviour, IBeginDragHandler, IDrag
 	// Update is called once per frame
 	void Update () {
 		// Destroys the topping once it has sunk below the bottom edge.
-		if(toppingRect.anchoredPosition.y < (Screen.width * -330f/546f))
+		if(toppingRect.anchoredPosition.y < (Screen.height * -330f/546f))
 			Destroy(gameObject);
 		//remove Topping via button
 		if(isRemove)

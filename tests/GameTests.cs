@@ -188,17 +188,20 @@ public class GameTests {
 		Assert.Equal(0, Count("ToppingTemplateCover(Clone)"));
 		Assert.Equal(new Vector2(0, 0), At("ConeShow"));
 		Assert.Equal(0, At("ConeList").y);
+		Assert.Equal(new Vector3(1, 1, 1), Get("ConeShow").transform.localScale);
 	}
 
 	[Fact]
 	public void BackToTheConeStepReleasesTheBuild () {
 		ToScoops();
 		AddScoop();
-		Play("GameController ToppingClick", "Topping3 OnToppingClick", "GameController ConeClick", "wait 4.5");
+		Play("GameController ToppingClick", "Topping3 OnToppingClick", "GameController ConeClick", "wait 5");
 		Assert.Equal(0, Count("ScoopTemplate(Clone)"));
 		Assert.Equal(0, Count("ToppingTemplateDecor(Clone)"));
 		Assert.Equal(500, At("Icon").x);
 		Assert.Equal(new Vector2(0, 0), At("ConeShow"));
+		Play("GameController FinishClick", "wait 1", "GameController ConeClick", "wait 1");
+		Assert.Equal(new Vector3(1, 1, 1), Get("ConeShow").transform.localScale);
 	}
 
 	[Fact]
