@@ -10,7 +10,7 @@ public class ScoopController : MonoBehaviour {
 	public int ScoopPrice;
 	public GameObject ScoopTemplate;
 	
-	private GameObject LastedScoop;
+	private GameObject LastScoop;
 
 	// Use this for initialization
 	void Start () {
@@ -38,19 +38,18 @@ public class ScoopController : MonoBehaviour {
 				// name, cut at the first space and lowercased; a sprite name with fewer parts
 				// throws here.
 				string[] ScoopSpriteNameArray = gameObject.GetComponent<Image>().sprite.ToString().Split('_');	
-				string[] Flavor = ScoopSpriteNameArray[5].ToString().ToLower().Split(' ');
+				string[] Flavor = ScoopSpriteNameArray[5].ToLower().Split(' ');
 				string ScoopSprite = "flavor_scoop/ice_scoop_noshadow_" + Flavor[0];
 
-				GameObject ScoopTemplate_Vanilla = (GameObject)
-					Instantiate (ScoopTemplate, transform.position, transform.rotation);
-				ScoopTemplate_Vanilla.gameObject.GetComponent<RectTransform>().SetParent (GameObject.FindGameObjectWithTag ("ScoopRoot").transform, false);
-				ScoopTemplate_Vanilla.GetComponent<Image>().sprite = Resources.Load<Sprite> (ScoopSprite);
+				GameObject NewScoop = Instantiate (ScoopTemplate, transform.position, transform.rotation);
+				NewScoop.gameObject.GetComponent<RectTransform>().SetParent (GameObject.FindGameObjectWithTag ("ScoopRoot").transform, false);
+				NewScoop.GetComponent<Image>().sprite = Resources.Load<Sprite> (ScoopSprite);
 				// Spawns near the top of the screen (500 of 546 reference height) so it drops onto
 				// the cone.
-				ScoopTemplate_Vanilla.GetComponent<RectTransform>().anchoredPosition = new Vector2(ScoopTemplate_Vanilla.GetComponent<RectTransform>().anchoredPosition.x,(Screen.height * 500f/546f));
+				NewScoop.GetComponent<RectTransform>().anchoredPosition = new Vector2(NewScoop.GetComponent<RectTransform>().anchoredPosition.x,(Screen.height * 500f/546f));
 				float ScoopShowWidth = Screen.width * 123/320f;
 				float ScoopShowHeight = Screen.height * 55/546f;
-				ScoopTemplate_Vanilla.GetComponent<BoxCollider2D>().size = new Vector3(ScoopShowWidth,ScoopShowHeight,1);
+				NewScoop.GetComponent<BoxCollider2D>().size = new Vector3(ScoopShowWidth,ScoopShowHeight,1);
 			} else 
 			{
 				GameController.instance.NotificationWindow.SetActive(true);
@@ -63,7 +62,7 @@ public class ScoopController : MonoBehaviour {
 		if (LockType == ScoopLockList.Default) {
 			if (GameObject.FindGameObjectsWithTag("ScoopTemplate").Length < 5) {
 				string[] ScoopSpriteNameArray = gameObject.GetComponent<Image>().sprite.ToString().Split('_');	
-				string[] Flavor = ScoopSpriteNameArray[5].ToString().ToLower().Split(' ');
+				string[] Flavor = ScoopSpriteNameArray[5].ToLower().Split(' ');
 				string ScoopSprite = "flavor_scoop/ice_scoop_noshadow_" + Flavor[0];
 	
 				// The raycast only picks the spawn point; the position is reset to this button
@@ -71,21 +70,19 @@ public class ScoopController : MonoBehaviour {
 				Ray mRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 				RaycastHit rayHit;
 				if (Physics.Raycast(mRay, out rayHit)  ) {		
-					LastedScoop = (GameObject)
-						Instantiate (ScoopTemplate, rayHit.point, Quaternion.identity);
+					LastScoop = Instantiate (ScoopTemplate, rayHit.point, Quaternion.identity);
 				} else {
-					LastedScoop = (GameObject)
-						Instantiate (ScoopTemplate, transform.position, transform.rotation);	
+					LastScoop = Instantiate (ScoopTemplate, transform.position, transform.rotation);	
 				}
-				LastedScoop.gameObject.GetComponent<RectTransform>().SetParent (GameObject.FindGameObjectWithTag ("ScoopRoot").transform, false);
-				LastedScoop.GetComponent<Image>().sprite = Resources.Load<Sprite> (ScoopSprite);
-				LastedScoop.gameObject.transform.position = transform.position;
+				LastScoop.gameObject.GetComponent<RectTransform>().SetParent (GameObject.FindGameObjectWithTag ("ScoopRoot").transform, false);
+				LastScoop.GetComponent<Image>().sprite = Resources.Load<Sprite> (ScoopSprite);
+				LastScoop.gameObject.transform.position = transform.position;
 				// The scoop is held asleep until OnScoopExit wakes it, following the pointer
 				// meanwhile because juststart is still 0.
-				LastedScoop.GetComponent<Rigidbody2D>().Sleep();
+				LastScoop.GetComponent<Rigidbody2D>().Sleep();
 				float ScoopShowWidth = Screen.width * 123/320f;
 				float ScoopShowHeight = Screen.height * 45/546f;
-				LastedScoop.GetComponent<BoxCollider2D>().size = new Vector3(ScoopShowWidth,ScoopShowHeight,1);
+				LastScoop.GetComponent<BoxCollider2D>().size = new Vector3(ScoopShowWidth,ScoopShowHeight,1);
 			} else {
 				GameController.instance.NotificationWindow.SetActive (true);
 				GameController.instance.NotificationMessage.text = "Limit five scoops, drag a scoop to remove.";
@@ -94,11 +91,11 @@ public class ScoopController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Assumes OnScoopPress ran first; LastedScoop is null otherwise.
+	/// Assumes OnScoopPress ran first; LastScoop is null otherwise.
 	/// </summary>
 	public void OnScoopExit () 
 	{
-		LastedScoop.GetComponent<ScoopTemplateController>().juststart = 1;
-		LastedScoop.GetComponent<Rigidbody2D> ().WakeUp ();
+		LastScoop.GetComponent<ScoopTemplateController>().juststart = 1;
+		LastScoop.GetComponent<Rigidbody2D> ().WakeUp ();
 	}
 }
