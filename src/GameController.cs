@@ -16,7 +16,7 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	public static GameController instance;
 	
-	//Creat DOTween Element	
+	//DOTween elements
 	public RectTransform Icon;
 	public RectTransform ConeList;
 	public RectTransform ScoopList;
@@ -184,10 +184,10 @@ public class GameController : MonoBehaviour {
 
 		// Same 320x546 reference scaling as in Start, lowering the cone to make room for the scoop
 		// list.
-		float ConeShowWidth = Screen.width * 8/320f;
-		float ConeShowHeight = Screen.height * -188/546f;
+		float ConeShowX = Screen.width * 8/320f;
+		float ConeShowY = Screen.height * -188/546f;
 
-		ConeShowRect.DOAnchorPos(new Vector2(ConeShowWidth,ConeShowHeight),1.5f);
+		ConeShowRect.DOAnchorPos(new Vector2(ConeShowX,ConeShowY),1.5f);
 	}
 
 	public void ToppingClick()
