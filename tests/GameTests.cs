@@ -9,7 +9,7 @@ using Xunit;
 // The engine stand-in is global.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job played through the example's scenes and commands, as a player would.
+// Each action of the game played through the example's scenes and commands, as a player would.
 public class GameTests {
 	StringWriter output = new StringWriter();
 
